@@ -2,7 +2,7 @@ using System;
 
 namespace TalteDor
 {
-  using DBUtil;
+  using UtilityClasses;
 
   /// <summary>
   /// Class SelectedPlotChangedEventArgs.

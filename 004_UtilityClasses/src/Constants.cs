@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using DBUtil;
+using UtilityClasses;
 
 internal class Constants
 {
