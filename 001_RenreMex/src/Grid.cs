@@ -162,7 +162,7 @@ namespace RenreMex
 				var timestepIsPower = false;
 				switch(interval.Frequency)
 				{
-					case FrequencyType.Timestep:
+					case FrequencyType.TimeStep:
 						timestepIsPower = Settings.Default.DisplayTimestepAsPower;
 						break;
 					case FrequencyType.Hourly:
@@ -174,7 +174,7 @@ namespace RenreMex
 					case FrequencyType.Monthly:
 						timestepIsPower = Settings.Default.DisplayMonthlyAsPower;
 						break;
-					case FrequencyType.Yearly:
+					case FrequencyType.RunPeriod:
 						timestepIsPower = Settings.Default.DisplayYearlyAsPower;
 						break;
 				}

@@ -35,7 +35,7 @@ namespace TalteDor
         /// Initializes a new instance of the CGraphSet class.
         /// </summary>
         public CGraphSet()
-            : this(FrequencyType.Annual)
+            : this(FrequencyType.RunPeriod)
         {
             // Nothing to do.
         }
@@ -240,7 +240,7 @@ namespace TalteDor
         {
             get
             {
-                return Frequency == FrequencyType.Hourly || Frequency == FrequencyType.Timestep;
+                return Frequency == FrequencyType.Hourly || Frequency == FrequencyType.TimeStep;
             }
         }
 
@@ -382,7 +382,7 @@ namespace TalteDor
                 {
                     // Only look for Min Time Steps in the Timestep graph
                     // Other graph types use the timestep for interpolation
-                    if (Frequency == FrequencyType.Timestep && p.Interval.Timestep < MinTimestep)
+                    if (Frequency == FrequencyType.TimeStep && p.Interval.Timestep < MinTimestep)
                     {
                         MinTimestep = p.Interval.Timestep;
                     }
@@ -412,7 +412,7 @@ namespace TalteDor
                 }
             }
 
-            if (TotalPlots > 0 && Frequency == FrequencyType.Timestep)
+            if (TotalPlots > 0 && Frequency == FrequencyType.TimeStep)
             {
                 TimestepsUsed = GetTimestepsUsed(_myGraphs);
 
@@ -800,7 +800,7 @@ namespace TalteDor
 
             // Non-Timestep results and 1-minute timesteps already match the date row one to one,
             // so they are copied as they are.
-            if (plot.Interval.Frequency != FrequencyType.Timestep || plot.Interval.Timestep == 1)
+            if (plot.Interval.Frequency != FrequencyType.TimeStep || plot.Interval.Timestep == 1)
             {
                 // Normal YYYYMM or Y graphs - just return the results as they are
                 res.AddRange(plot.Results);
@@ -898,7 +898,7 @@ namespace TalteDor
 
             // Add the dates and times
             // No time - just add the MinEndDate MaxEndDate
-            if (Frequency == FrequencyType.Timestep)
+            if (Frequency == FrequencyType.TimeStep)
             {
                 if (TimestepsUsed == null)
                 {

@@ -324,7 +324,7 @@ namespace TalteDor
             PeAnnotation.Show = false;
             IntervalDate dstS = MyGraphSet.DstStart;
             IntervalDate dstE = MyGraphSet.DstEnd;
-            if (MyGraphSet.Frequency == FrequencyType.Hourly || MyGraphSet.Frequency == FrequencyType.HalfHourly)
+            if (MyGraphSet.Frequency == FrequencyType.Hourly || MyGraphSet.Frequency == FrequencyType.TimeStep)
             {
                 // The object casts compare references directly, which avoids any overloaded == on
                 // IntervalDate.
