@@ -501,7 +501,7 @@ namespace RenreMex
 		private List<DataGridViewRow> GetVisibleRows()
 		{
 			var visibleRows = new List<DataGridViewRow>();
-			var start = FirstDisplayedCell.RowIndex;
+			var start = FirstDisplayedScrollingRowIndex;
 			var end = start + DisplayedRowCount(true) - 1;
 			for (var i = start; i <= end; i++)
 			{ 

@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using BelreTec;
 using RenreMex.Dialogs;
 using RenreMex.Properties;
 using UtilityClasses;
+
+[assembly: InternalsVisibleTo("RenlaLor.Tests")]
 
 namespace RenreMex
 {

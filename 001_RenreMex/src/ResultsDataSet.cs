@@ -379,17 +379,17 @@ namespace RenreMex
 		}
 
 		/// <summary>
-		/// Builds one sorted column list per frequency, in the fixed order Hour, Daily, Monthly,
-		/// EnvMonthly, Annual, so VariableGridColumns[i] lines up with that index.
+		/// Builds one sorted column list per frequency, in the fixed order TimeStep, Hourly, Daily,
+		/// Monthly, RunPeriod, so VariableGridColumns[(int)freq] is that frequency's list.
 		/// </summary>
 		private void GetGridColumns()
 		{
 			// load the standard freqencies that we will be interested in
-			IList<FrequencyType> list = new List<FrequencyType>() { FrequencyType.Hour, 
+			IList<FrequencyType> list = new List<FrequencyType>() { FrequencyType.TimeStep, 
+																	FrequencyType.Hourly, 
 																	FrequencyType.Daily, 
 																	FrequencyType.Monthly, 
-																	FrequencyType.EnvMonthly, 
-																	FrequencyType.Annual };
+																	FrequencyType.RunPeriod };
 
 			foreach (FrequencyType freq in list)
 			{
