@@ -146,13 +146,13 @@ namespace RenreMex
 		/// One chart tab per frequency common to all sets, in enum order, ahead of the report tabs;
 		/// existing tabs and their graphs are kept.
 		/// </summary>
-		private void BuildGraphTabs()
+		private void BuildGraphTabs(ResultsDataSet removed = null)
 		{
 			var frequencies = RenlaLorFile.GetCommonFrequencies(_resultsSets.Select(s => s.ResultsFile).ToList());
 			frequencies.Sort();
 			var selected = _tabs.SelectedTab;
 			var existing = GraphTabs.ToList();
-			var reports = _tabs.TabPages.OfType<HtmlTab>().ToList();
+			var reports = _tabs.TabPages.OfType<HtmlTab>().Where(t => t.Tag != removed).ToList();
 			var tabs = new List<TabPage>();
 			foreach (var frequency in frequencies)
 			{
@@ -165,11 +165,19 @@ namespace RenreMex
 				}
 				tabs.Add(tab);
 			}
-			_tabs.TabPages.Clear();
+			ClearTabs();
 			_tabs.TabPages.AddRange(tabs.Concat(reports).ToArray());
 			if (selected != null && _tabs.TabPages.Contains(selected))
 				_tabs.SelectedTab = selected;
 			RefreshGrid();
+		}
+
+		private void ClearTabs()
+		{
+			// Mono moves the focus to a visible tab control while its last page goes, and fails there.
+			_tabs.Visible = false;
+			_tabs.TabPages.Clear();
+			_tabs.Visible = true;
 		}
 
 		private GraphTab CreateGraphTab(CGraphSet graphs)
@@ -411,11 +419,9 @@ namespace RenreMex
 				tab.GraphControl.Graphs.RemoveThesePlots(set.Identity);
 				tab.GraphControl.Display();
 			}
-			foreach (var report in _tabs.TabPages.OfType<HtmlTab>().Where(t => t.Tag == set).ToList())
-				_tabs.TabPages.Remove(report);
 			if (_resultsCombo.SelectedItem == null && _resultsCombo.Items.Count > 0)
 				_resultsCombo.SelectedIndex = 0;
-			BuildGraphTabs();
+			BuildGraphTabs(set);
 		}
 
 		private void OnCopyGraphsRequested(object sender, EventArgs e)
@@ -559,7 +565,7 @@ namespace RenreMex
 			Disc.SessionTempFolder = folder;
 			_resultsSets.Clear();
 			_resultsCombo.Items.Clear();
-			_tabs.TabPages.Clear();
+			ClearTabs();
 			foreach (var set in session.ResultsSets)
 			{
 				set.PrepareForLoad(folder);

@@ -73,7 +73,11 @@ namespace Gigasoft.ProEssentials
             for (int i = 0; i < items.Length; i++)
             {
                 int index = i;
-                menu.Items.Add(items[i], null, (s, a) => PeCustomMenu?.Invoke(this, new CustomMenuEventArgs(index)));
+                menu.Items.Add(items[i], null, (s, a) =>
+                {
+                    menu.Close();
+                    PeCustomMenu?.Invoke(this, new CustomMenuEventArgs(index));
+                });
             }
             ContextMenuStrip = menu;
             menu.Show(this, e.Location);

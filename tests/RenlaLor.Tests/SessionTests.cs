@@ -81,7 +81,9 @@ namespace RenlaLor.Tests
         public void RemoveResultsDropsTheSetsPlotsAndItsDrb()
         {
             var folder = TestFiles.NewFolder();
-            using (var form = Start(TestFiles.WriteEso(folder), TestFiles.WriteEso(folder, "other.eso")))
+            var html = Path.Combine(folder, "other.html");
+            File.WriteAllText(html, "<html><body></body></html>");
+            using (var form = Start(TestFiles.WriteEso(folder), TestFiles.WriteEso(folder, "other.eso"), html))
             {
                 var grid = Field<DataGridView>(form, "_grid");
                 var other = form.CurrentSet;
@@ -96,7 +98,7 @@ namespace RenlaLor.Tests
                 Assert.False(File.Exists(other.ResultsFileFullPath));
                 Assert.Equal("run", Assert.Single(plots = Tab(form, FrequencyType.Hourly).GraphControl.Graphs.CurrentGraph.Plots).ResultsSetId);
                 Assert.Equal("run", form.CurrentSet.Identity);
-                Assert.Equal(2, form.GraphTabs.Count());
+                Assert.Equal(new[] { "Hourly", "Daily" }, Field<TabControl>(form, "_tabs").TabPages.Cast<TabPage>().Select(t => t.Text));
 
                 form.RemoveResults(form.CurrentSet);
                 Assert.Empty(form.GraphTabs);
