@@ -159,25 +159,7 @@ namespace RenreMex
 			foreach (DataGridViewRow row in Rows)
 			{
 				var origUnits = row.Cells[4].Value.ToString();
-				var timestepIsPower = false;
-				switch(interval.Frequency)
-				{
-					case FrequencyType.TimeStep:
-						timestepIsPower = Settings.Default.DisplayTimestepAsPower;
-						break;
-					case FrequencyType.Hourly:
-						timestepIsPower = Settings.Default.DisplayHourlyAsPower;
-						break;
-					case FrequencyType.Daily:
-						timestepIsPower = Settings.Default.DisplayDailyAsPower;
-						break;
-					case FrequencyType.Monthly:
-						timestepIsPower = Settings.Default.DisplayMonthlyAsPower;
-						break;
-					case FrequencyType.RunPeriod:
-						timestepIsPower = Settings.Default.DisplayYearlyAsPower;
-						break;
-				}
+				var timestepIsPower = IsPower(interval.Frequency);
                 
 				string originalUnit;
 				converter.ConvertToPowerOrEnergy(2002, 1, 1, timestepIsPower, origUnits, 1d, 1, interval, out originalUnit);
@@ -289,6 +271,31 @@ namespace RenreMex
 				row.Cells[3].Value = displayUnits;
 			}
 
+		}
+
+		// Whether values of this frequency are shown as power, by the user's settings
+		internal static bool IsPower(FrequencyType frequency)
+		{
+			var timestepIsPower = false;
+			switch(frequency)
+			{
+				case FrequencyType.TimeStep:
+					timestepIsPower = Settings.Default.DisplayTimestepAsPower;
+					break;
+				case FrequencyType.Hourly:
+					timestepIsPower = Settings.Default.DisplayHourlyAsPower;
+					break;
+				case FrequencyType.Daily:
+					timestepIsPower = Settings.Default.DisplayDailyAsPower;
+					break;
+				case FrequencyType.Monthly:
+					timestepIsPower = Settings.Default.DisplayMonthlyAsPower;
+					break;
+				case FrequencyType.RunPeriod:
+					timestepIsPower = Settings.Default.DisplayYearlyAsPower;
+					break;
+			}
+			return timestepIsPower;
 		}
 
 		// Apply widths to column - bigger options dialog forces

@@ -261,18 +261,6 @@ namespace RenreMex
 				_grid.Rows[i].Cells[0].Value = graph != null && FindPlot(graph, set, rows[i]) != null ? _tick : null;
 		}
 
-		private static bool AsPower(FrequencyType frequency)
-		{
-			switch (frequency)
-			{
-				case FrequencyType.TimeStep: return Settings.Default.DisplayTimestepAsPower;
-				case FrequencyType.Hourly: return Settings.Default.DisplayHourlyAsPower;
-				case FrequencyType.Daily: return Settings.Default.DisplayDailyAsPower;
-				case FrequencyType.Monthly: return Settings.Default.DisplayMonthlyAsPower;
-				default: return Settings.Default.DisplayYearlyAsPower;
-			}
-		}
-
 		/// <summary>
 		/// The values in display units, by the steps the grid takes for the units: power or energy
 		/// per interval, then the unit system, then the scale of the chosen SI units.
@@ -280,7 +268,7 @@ namespace RenreMex
 		internal static List<double> ConvertValues(double[] values, string sourceUnits, IntervalDate interval, out string displayUnits)
 		{
 			var converter = new UnitConverter();
-			var asPower = AsPower(interval.Frequency);
+			var asPower = Grid.IsPower(interval.Frequency);
 			var siUnits = Settings.Default.SelectedUnits == "SI";
 			var result = new List<double>();
 			displayUnits = sourceUnits;

@@ -133,8 +133,7 @@ namespace TalteDor
                 writer.WriteLine(string.Join(",", new[] { LocalisedText.Current["14918"] }.Concat(plots.Select(p => "\"" + PlotHeader(p) + "\""))));
                 for (int i = 0; i < all.TimeSequence.Count; i++)
                 {
-                    var cells = plots.Select(p => i < all.Results[p].Count && !all.Results[p][i].Equals(double.MinValue)
-                        ? all.Results[p][i].ToString(CultureInfo.InvariantCulture) : "");
+                    var cells = plots.Select(p => ValueText(all.Results[p], i, null, CultureInfo.InvariantCulture));
                     writer.WriteLine(DateTime.FromOADate(all.TimeSequence[i]).ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + "," + string.Join(",", cells));
                 }
             }
@@ -216,10 +215,16 @@ namespace TalteDor
             return plot.ReportType + ", " + plot.Area + " [" + plot.Unit + "]";
         }
 
-        private void Raise(EventHandler handler)
+        /// <summary>A row's value at point i as text; "" for a gap (double.MinValue) or past the row's end.</summary>
+        private static string ValueText(List<double> row, int i, string format, IFormatProvider provider)
+        {
+            return i < row.Count && !row[i].Equals(double.MinValue) ? row[i].ToString(format, provider) : "";
+        }
+
+        private void Raise(EventHandler handler, EventArgs e = null)
         {
             if (handler != null)
-                handler(this, EventArgs.Empty);
+                handler(this, e ?? EventArgs.Empty);
         }
 
         private void FillResultsGrid()
@@ -235,8 +240,7 @@ namespace TalteDor
             for (int i = 0; i < all.TimeSequence.Count; i++)
             {
                 var cells = new List<object> { IntervalDate.StrDate(DateTime.FromOADate(all.TimeSequence[i]), Graphs.Frequency) };
-                cells.AddRange(plots.Select(p => i < all.Results[p].Count && !all.Results[p][i].Equals(double.MinValue)
-                    ? all.Results[p][i].ToString(GraphData.GetUnitFormat(p.Unit)) : ""));
+                cells.AddRange(plots.Select(p => ValueText(all.Results[p], i, GraphData.GetUnitFormat(p.Unit), CultureInfo.CurrentCulture)));
                 _resultsGrid.Rows.Add(cells.ToArray());
             }
         }
@@ -262,18 +266,15 @@ namespace TalteDor
             var plot = hotSpot.Type == HotSpotType.DataPoint ? SelectPoint(hotSpot.Subset, hotSpot.Point) : null;
             if (plot == null)
             {
-                if (DataPointClicked != null)
-                    DataPointClicked(this, new DataPointClickedEventArgs { Plot = null, Index = -1 });
+                Raise(DataPointClicked, new DataPointClickedEventArgs { Plot = null, Index = -1 });
                 return;
             }
             Graph.UpdateHighlighting();
             Graph.UpdateLegends();
             Graph.UpdateCrossHairData();
             Graph.DisplayGraphPartial();
-            if (SelectedPlotChanged != null)
-                SelectedPlotChanged(this, new SelectedPlotChangedEventArgs { PlotIndex = hotSpot.Subset });
-            if (DataPointClicked != null)
-                DataPointClicked(this, new DataPointClickedEventArgs { Plot = plot, Index = hotSpot.Point });
+            Raise(SelectedPlotChanged, new SelectedPlotChangedEventArgs { PlotIndex = hotSpot.Subset });
+            Raise(DataPointClicked, new DataPointClickedEventArgs { Plot = plot, Index = hotSpot.Point });
         }
 
         private void OnCustomMenu(object sender, CustomMenuEventArgs e)
