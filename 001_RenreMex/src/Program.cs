@@ -24,6 +24,9 @@ namespace RenreMex
 
             if (args.Length == 1 && args[0].ToLower() == "-reset")
             {
+                // Under Mono, Reset() resets only the settings already loaded from the file, and
+                // reading one setting loads them all.
+                var unused = Settings.Default.ShowCrossHair;
                 Settings.Default.Reset();
                 return;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -591,6 +592,11 @@ namespace RenreMex
 						AskAndSaveSession();
 				}
 			}
+			// Mono writes a setting still at its default as an empty value, which then reads back as "";
+			// a setting given its own value is written as that value.
+			foreach (SettingsProperty property in Settings.Default.Properties)
+				Settings.Default[property.Name] = Settings.Default[property.Name];
+			Settings.Default.Save();
 			base.OnFormClosing(e);
 		}
 	}

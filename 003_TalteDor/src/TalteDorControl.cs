@@ -271,7 +271,7 @@ namespace TalteDor
             }
             Graph.UpdateHighlighting();
             Graph.UpdateLegends();
-            Graph.UpdateCrossHairData();
+            Graph.EnableCrosshairCursor(IsShowCrosshairEnabled, true);
             Graph.DisplayGraphPartial();
             Raise(SelectedPlotChanged, new SelectedPlotChangedEventArgs { PlotIndex = hotSpot.Subset });
             Raise(DataPointClicked, new DataPointClickedEventArgs { Plot = plot, Index = hotSpot.Point });

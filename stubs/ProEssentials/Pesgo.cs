@@ -20,6 +20,7 @@ namespace Gigasoft.ProEssentials
     {
         private static int _lastHandle;
         private readonly IntPtr _handle = new IntPtr(++_lastHandle);
+        private ContextMenuStrip _menu;
 
         public Pesgo()
         {
@@ -68,7 +69,8 @@ namespace Gigasoft.ProEssentials
         {
             base.OnMouseUp(e);
             if (e.Button != MouseButtons.Right) return;
-            var menu = new ContextMenuStrip();
+            // Kept out of ContextMenuStrip, which the control would show by itself on the next right-click.
+            var menu = _menu = new ContextMenuStrip();
             var items = (PeUserInterface.Menu.CustomMenuText[0] ?? "").Split('|');
             for (int i = 0; i < items.Length; i++)
             {
@@ -79,7 +81,6 @@ namespace Gigasoft.ProEssentials
                     PeCustomMenu?.Invoke(this, new CustomMenuEventArgs(index));
                 });
             }
-            ContextMenuStrip = menu;
             menu.Show(this, e.Location);
         }
     }

@@ -57,7 +57,8 @@ namespace RenlaLor.Tests
         private static void ChooseMenuItem(PESGOGraph chart, int item)
         {
             Invoke(chart, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
-            var menu = chart.ContextMenuStrip;
+            Assert.Null(chart.ContextMenuStrip);
+            var menu = (ContextMenuStrip)typeof(Pesgo).GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart);
             menu.Items[item].PerformClick();
             menu.Close();
         }
@@ -158,7 +159,7 @@ namespace RenlaLor.Tests
                 var clicked = new List<DataPointClickedEventArgs>();
                 control.SelectedPlotChanged += (s, e) => changed.Add(((SelectedPlotChangedEventArgs)e).PlotIndex);
                 control.DataPointClicked += (s, e) => clicked.Add((DataPointClickedEventArgs)e);
-                control.CrosshairShownChanged(true);
+                control.IsShowCrosshairEnabled = true;
                 chart.PeUserInterface.Cursor.Subset = 1;
                 Invoke(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, chart.Width / 2, 20, 0));
                 Invoke(chart, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, chart.Width / 2, 20, 0));
@@ -173,9 +174,14 @@ namespace RenlaLor.Tests
                 Assert.Equal("1203.0 W", chart.PeAnnotation.Table.Text[1, 0]);
                 Assert.Equal("22.00 C", chart.PeAnnotation.Table.Text[0, 0]);
 
+                control.IsShowCrosshairEnabled = false;
+                Invoke(chart, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, chart.Width / 2, 20, 0));
+                chart.PeAnnotation.Table.Working = 3;
+                Assert.Equal("", chart.PeAnnotation.Table.Text[1, 0]);
+
                 chart.PeData.Points = 0;
                 Invoke(chart, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 20, 0));
-                Assert.Null(clicked[1].Plot);
+                Assert.Null(clicked[2].Plot);
             }
         }
 

@@ -69,9 +69,17 @@ namespace RenlaLor.Tests
         [Fact]
         public void ResetArgumentPutsSettingsBackToDefaults()
         {
-            Settings.Default.EnergyUnits = "GJ";
-            Settings.Default.ShowCrossHair = false;
+            using (var form = Start())
+            {
+                Settings.Default.EnergyUnits = "GJ";
+                Settings.Default.ShowCrossHair = false;
+                form.Close();
+            }
+            Settings.Default.Reload();
+            Assert.Equal("GJ", Settings.Default.EnergyUnits);
+            Assert.False(Settings.Default.ShowCrossHair);
             Program.Main(new[] { "-reset" });
+            Settings.Default.Reload();
             Assert.Equal("kWh", Settings.Default.EnergyUnits);
             Assert.True(Settings.Default.ShowCrossHair);
         }

@@ -71,7 +71,7 @@ namespace RenlaLor.Tests
                 }
                 finally
                 {
-                    Settings.Default.AutoSave = false;
+                    Settings.Default.Reset();
                 }
             }
             Assert.Contains("<ReportType>Electricity:Facility</ReportType>", File.ReadAllText(dsr));
