@@ -191,7 +191,7 @@ namespace RenreMex
 						
 					foreach (var additionalUnit in additionalUnits)
 					{
-						var regEx = new System.Text.RegularExpressions.Regex(@"^.+\/" + additionalUnit + "$");
+						var regEx = new System.Text.RegularExpressions.Regex(@"^.+\/" + System.Text.RegularExpressions.Regex.Escape(additionalUnit) + "$");
 						if(regEx.IsMatch(targetUnit))
 						{
 							var newUnits = targetUnit.Replace("/" + additionalUnit, string.Empty);
@@ -347,16 +347,15 @@ namespace RenreMex
 				}
 				else if (changedColumn == col3.Name)
 				{
-					col5.Width = maxProposedWidth - col2.Width -
-						(Settings.Default.GridUnitsVisible ? col5.Width : 0) - col4.Width;
+					col5.Width = maxProposedWidth - col2.Width - col3.Width - col4.Width;
 				}
 				else if (changedColumn == col4.Name)
 				{
-					col2.Width = maxProposedWidth - col2.Width - col3.Width -
+					col2.Width = maxProposedWidth - col4.Width - col3.Width -
 						(Settings.Default.GridUnitsVisible ? col5.Width : 0);
 				} else if (changedColumn == col5.Name)
 				{
-					col2.Width = maxProposedWidth - col2.Width - col3.Width - col4.Width;
+					col2.Width = maxProposedWidth - col5.Width - col3.Width - col4.Width;
 				}
 			}
 
@@ -451,7 +450,7 @@ namespace RenreMex
 			if (e.Button == MouseButtons.Right)
 			{
 				// Ignore headers
-				if (-1 == e.RowIndex) return;
+				if (-1 == e.RowIndex || -1 == e.ColumnIndex) return;
 				
 				// Start a new selection context, out with the old...
 				if (SelectedRows.Count <= 1)

@@ -43,7 +43,7 @@ namespace RenreMex
                     fileContent =  sr.ReadToEnd();
                 } 
 
-                fileContent = fileContent.Insert(fileContent.ToLowerInvariant().IndexOf("<body>", StringComparison.Ordinal), Properties.Resources.HTMLReportStyle);
+                fileContent = fileContent.Insert(fileContent.ToLowerInvariant().IndexOf("<body", StringComparison.Ordinal), Properties.Resources.HTMLReportStyle);
 
                 using (var sw = new StreamWriter(htmlFile))
                 {

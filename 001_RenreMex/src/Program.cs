@@ -64,11 +64,14 @@ namespace RenreMex
 			try
 			{
 				drbFile.ImportESOResults(esoPath);
-				drbFile.Close();
 			}
 			catch (Exception fatalExcep)
 			{
 				MessageBox.Show(LocalisedText.Current["14653"], fatalExcep.Message);
+			}
+			finally
+			{
+				drbFile.Close();
 			}
 		}
 	}

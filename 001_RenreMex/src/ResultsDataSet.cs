@@ -460,9 +460,8 @@ namespace RenreMex
 				// exists.
 				Directory.CreateDirectory (outFolder);
 
-				// The comparison is ordinal and case sensitive, so ".ESO" is treated as a
-				// ready-made .drb and copied rather than imported.
-				if (Path.GetExtension (inputFile) == ".eso")
+				// The comparison ignores case, so ".ESO" is imported too.
+				if (string.Equals (Path.GetExtension (inputFile), ".eso", StringComparison.OrdinalIgnoreCase))
 				{
 					ResultsFile.ImportESOResults (inputFile, drb_name);
 				}

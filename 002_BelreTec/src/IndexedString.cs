@@ -53,6 +53,12 @@ namespace BelreTec
             _indexer.Add(item);
         }
 
+        public void Clear()
+        {
+            _dict.Clear();
+            _indexer.Clear();
+        }
+
         /// <summary>
         /// Returns -1 when the string was never added.
         /// </summary>

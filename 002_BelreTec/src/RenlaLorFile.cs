@@ -450,7 +450,7 @@ namespace BelreTec
 			OpenDRB();
 			// Values for one variable are contiguous. For example, variable 3 with 24 intervals of
 			// 8 bytes starts 576 bytes after DataStart.
-			_resultsIn.BaseStream.Position = resultsObject.DataStart + varIndex * resultsObject.IntervalCount * resultsObject.DataSize;
+			_resultsIn.BaseStream.Position = resultsObject.DataStart + (long)varIndex * resultsObject.IntervalCount * resultsObject.DataSize;
 			var values = new List<double>();
 			for (int i = 0; i < resultsObject.IntervalCount; i++)
 			{
@@ -504,7 +504,7 @@ namespace BelreTec
 		{
 			try
 			{
-				var inputStream = new FileStream(FileName, FileMode.Open);
+				var inputStream = new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.Read);
 				_resultsIn = new BinaryReader(inputStream);
 			}
 			catch (Exception e)
@@ -546,9 +546,7 @@ namespace BelreTec
 		/// <param name="freq">Frequency (TimeStep, Hourly, Daily, Monthly or RunPeriod frequencies only)</param>
 		public List<ResultVar> GetResultsVariableLabels(FrequencyType freq)
 		{
-			// This checks the Frequency property, not freq, so an invalid freq argument can still
-			// index out of range.
-			if (!FrequencyIsValid)
+			if ((int)freq < 0 || (int)freq >= FrequencyCount)
 				throw new Exception("Invalid frequency supplied");
 			var result = new List<ResultVar>();
 			int id = 0;
@@ -599,6 +597,12 @@ namespace BelreTec
 		/// </summary>
 		private void ReadVersion1()
 		{
+			// A second file read into this instance replaces the first one's datasets and tables.
+			_readerDatasets.Clear();
+			_areas.Clear();
+			_reportTypes.Clear();
+			_units.Clear();
+			_schedules.Clear();
 			for (int i = 0; i < FrequencyCount; i++)
 			{
 				_readerDatasets.Add(new ReaderDataset
@@ -683,7 +687,7 @@ namespace BelreTec
 				// The values are skipped to reach the index triples that follow. Each value is
 				// read later, on demand, from DataStart.
 				_resultsIn.BaseStream.Position = dataset.DataStart +
-											dataset.ResultVariableCount * dataset.IntervalCount * dataset.DataSize;
+											(long)dataset.ResultVariableCount * dataset.IntervalCount * dataset.DataSize;
 				for (int r = 0; r < dataset.ResultVariableCount; r++)
 				{
 					dataset.Variables.Add(new ResultsVariable
@@ -736,8 +740,9 @@ namespace BelreTec
 			FileName = outFile;
 			try
 			{
-				// The ESO file is read as UTF-7.
-				_epInput = new StreamReader(inFile, System.Text.Encoding.UTF7);
+				// The ESO file is read as Latin-1, a byte to a character; UTF-7 would take the '+' of
+				// "1.5E+02" as the start of an encoded run.
+				_epInput = new StreamReader(inFile, System.Text.Encoding.GetEncoding(28591));
 			}
 			catch (Exception e)
 			{
@@ -1133,15 +1138,16 @@ namespace BelreTec
 				{
 					// dataS.CurrentInterval is easyness for intervalIndex
 					_resultsOut.BaseStream.Position = varResultsStart +
-								dataS.GetResultIndex(_epReportCode) * intDataSize;
+								(long)dataS.GetResultIndex(_epReportCode) * intDataSize;
 					_resultsOut.Write(StrToDouble(_fields[1]));
 				}
 			}
 			catch (Exception)
 			{
 				// Any parse or lookup failure in this loop breaks into an attached debugger and
-				// the loop ends. Rows that were not written keep their double.MinValue filler.
+				// then fails the import.
 				Debugger.Break();
+				throw;
 			}
 			// The loop always ends on a row it has read but not consumed, so that row is handed to
 			// the next ReadNextMainLine call.

@@ -24,9 +24,7 @@ namespace TalteDor
         public CGraph()
         {
             Title = "";
-            // Plots stays null here, so AxisCount and GetPlotsPerAxis throw until Plots is
-            // assigned.
-            Plots = null;
+            Plots = new CPlots();
         }
 
         public CGraph(string title)

@@ -764,14 +764,13 @@ namespace TalteDor
 
             if (interpolate)
             {
-                // The step is divided by count, but x only runs to count - 1, so the added values
-                // start at result1 and stop short of result2.
-                double incr = (result2 - result1) / count;
+                // The count values fill the span evenly: count + 1 steps lead from result1 to
+                // result2, and neither end is added again.
+                double incr = (result2 - result1) / (count + 1);
 
                 for (int x = 0; x < count; x++)
                 {
-                    // When x is 0, this adds result1 a second time.
-                    results.Add(result1 + (incr * x));
+                    results.Add(result1 + (incr * (x + 1)));
                 }
             }
             else

@@ -29,10 +29,10 @@ namespace TalteDor
                     if (!t.IsArray && !t.IsGenericType)
                     {
                         var val = property.GetValue(original, null);
-                        // Nested reference objects become nested dictionaries, except strings and
-                        // the OneDimensional/TwoDimensional types, which are stored as the
-                        // reference itself.
-                        if (val != null && !t.IsValueType && t != typeof(string) && (! t.Name.StartsWith("OneDimensional")) && ! t.Name.StartsWith("TwoDimensional"))
+                        // Nested reference objects become nested dictionaries, except strings, boxed
+                        // values and the OneDimensional/TwoDimensional types, which are stored as
+                        // the reference itself.
+                        if (val != null && !(val is ValueType) && !(val is string) && (! t.Name.StartsWith("OneDimensional")) && ! t.Name.StartsWith("TwoDimensional"))
                             val = BackupClass(val, new Dictionary<string, object>());
                         properties[property.Name] = val;
                     }

@@ -133,8 +133,8 @@ namespace TalteDor
             {
                 var index = _plots.FindIndex(p => p == plot);
                 SelectedPlotByIndex = index;
-                // Returns true even when the plot is absent and the selection was cleared to -1.
-                return true;
+                // FindIndex returns -1 when the plot is absent, which also clears the selection.
+                return SelectedPlotByIndex > -1;
             }
             catch (Exception)
             {
@@ -171,11 +171,13 @@ namespace TalteDor
         public void RemovePlots(string resultsSetId)
         {
             var newList = _plots.Where(plot => plot.ResultsSetId != resultsSetId).ToList();
-            // The selection is cleared before the list is swapped, so the index cannot point into
-            // the new list.
-            if (!newList.Contains(SelectedPlot)) SelectedPlotByIndex = -1;
+            // A removed selection is cleared before the list is swapped; a kept one is then moved
+            // to its index in the new list.
+            var selected = SelectedPlot;
+            if (!newList.Contains(selected)) SelectedPlotByIndex = -1;
 
             _plots = newList;
+            _selectedPlotByIndex = _plots.IndexOf(selected);
             SetPlotsPerAxis();
         }
 
@@ -183,9 +185,11 @@ namespace TalteDor
         {
             if(!_plots.Exists(item => item.Equals(plot)))
                 return false;
-            // The selected index is not adjusted here, so it may now point to another plot or past
-            // the end.
+            // As in RemovePlots: a removed selection is cleared, a kept one follows its plot.
+            var selected = SelectedPlot;
+            if (plot.Equals(selected)) SelectedPlotByIndex = -1;
             _plots.Remove(plot);
+            _selectedPlotByIndex = _plots.IndexOf(selected);
             SetPlotsPerAxis();
 
             return true;

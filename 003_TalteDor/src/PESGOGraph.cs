@@ -492,11 +492,10 @@ namespace TalteDor
                     {
                         double minx  = PeGrid.Zoom.MinX;
                         double maxx  = PeGrid.Zoom.MaxX;
-                        // FindDataPoint returns -1 when no value lies beyond the limit. In that
-                        // case the count can come out negative, so marking stays on.
+                        // Both indexes are inclusive, as in SetPagingSize.
                         int lowLimitIndex = FindDataPoint(minx, true);
                         int highLimitIndex = FindDataPoint(maxx, false);
-                        dataPointsInView = highLimitIndex - lowLimitIndex;
+                        dataPointsInView = highLimitIndex - lowLimitIndex + 1;
                     }
                     else
                     {
@@ -529,9 +528,9 @@ namespace TalteDor
                 int lowIndex = FindDataPoint(minX, true);
                 int highIndex = FindDataPoint(maxX, false);
 
-                // Number of points strictly between the two zoom limits. For example, a low index
-                // of 10 and a high index of 19 give 19-10-1 = 8.
-                maxNumberOfDataPoints = highIndex - lowIndex - 1;
+                // Number of points within the two zoom limits. For example, a low index of 10 and
+                // a high index of 19 give 19-10+1 = 10.
+                maxNumberOfDataPoints = highIndex - lowIndex + 1;
             }
             else
             {
@@ -543,7 +542,7 @@ namespace TalteDor
         /// <summary>
         /// Scans the sorted time sequence for the first value greater than the limit. For a lower
         /// limit it returns that value's index; for an upper limit it returns the index before it.
-        /// It returns -1 when no value exceeds the limit.
+        /// When no value exceeds the limit, that is the count, or for an upper limit the last index.
         /// </summary>
         private int FindDataPoint(double limit, bool isLowerLimit)
         {
@@ -558,7 +557,7 @@ namespace TalteDor
                 }
                 index++;
             }
-            return -1;
+            return isLowerLimit ? index : index - 1;
         }
 
         public void LocaliseGraph()
@@ -917,9 +916,12 @@ namespace TalteDor
         private void SetGraphBackground()
         {
             PeAnnotation.Table.Working = 0;
+            int stepSize = DisplayGraphTitles ? 4 : 3;
+            int blockStart = 0;
 
             foreach (GraphData graph in MyGraphSet.MyGraphs)
             {
+                PeAnnotation.Table.Working = blockStart;
                 if (DisplayGraphTitles)
                 {
                     PeAnnotation.Table.BackColor = (graph == MyGraphSet.CurrentGraph ? _titleBackground : Color.Empty);
@@ -928,10 +930,11 @@ namespace TalteDor
                 if (graph.Plots.Count > 0)
                 {
                     PeAnnotation.Table.BackColor = (graph == MyGraphSet.CurrentGraph ? _titleBackground : Color.Empty);
-                    PeAnnotation.Table.Working++;
+                    // The crosshair table is the last slot of the block, as in UpdateCrossHairData.
+                    PeAnnotation.Table.Working = blockStart + stepSize - 1;
                     PeAnnotation.Table.BackColor = (graph == MyGraphSet.CurrentGraph ? _titleBackground : Color.Empty);
                 }
-                PeAnnotation.Table.Working++;
+                blockStart += stepSize;
             }
             PeAnnotation.Table.Working = 0;
         }

@@ -129,6 +129,29 @@ namespace RenlaLor.Tests
             Assert.Equal(new DateTime(2002, 1, 1, 0, 15, 0).ToOADate(), all.TimeSequence[0], 9);
             Assert.Equal(new DateTime(2002, 1, 1, 2, 0, 0).ToOADate(), all.TimeSequence[7], 9);
             Assert.Equal(Values(8, i => i * 2), all.Results[q]);
+
+            var thirty = Add(timestep, "Solar", "Environment", "W", Interval(0, 30, 4), new List<double> { 0, 4, 8, 12 });
+            timestep.GetPlotCounts();
+            all = timestep.GetAllPlotResults(true);
+            Assert.Equal(new[] { 0.0, 2, 4, 6, 8, 10, 12 }, all.Results[thirty].Take(7));
+        }
+
+        private class Tagged
+        {
+            public object Tag { get; set; }
+            public object Name { get; set; }
+        }
+
+        [Fact]
+        public void BackupAndRestoreKeepNumbersAndTextInObjectProperties()
+        {
+            var tagged = new Tagged { Tag = 5, Name = "first" };
+            var backup = tagged.BackupClass();
+            tagged.Tag = null;
+            tagged.Name = 7.5;
+            tagged.RestoreClass(backup, (System.Text.StringBuilder)null);
+            Assert.Equal(5, tagged.Tag);
+            Assert.Equal("first", tagged.Name);
         }
 
         [Fact]
@@ -182,6 +205,40 @@ namespace RenlaLor.Tests
                 chart.PeData.Points = 0;
                 Invoke(chart, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 20, 0));
                 Assert.Null(clicked[2].Plot);
+            }
+        }
+
+        [Fact]
+        public void ClickOnTheSecondGraphColoursOnlyItsTables()
+        {
+            using (var form = new Form())
+            {
+                var set = HourlySet();
+                set.Add("Graph 2");
+                var solar = Add(set, "Solar", "Environment", "W", Interval(0, 60, 24), Values(24, i => 1));
+                var control = Shown(set, form);
+                var chart = control.Graph;
+                set.CurrentGraph = set.MyGraphs[0];
+                control.IsShowCrosshairEnabled = true;
+                chart.PeUserInterface.Cursor.Subset = solar.PESubsetIndex;
+                Invoke(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, chart.Width / 2, 20, 0));
+                Invoke(chart, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, chart.Width / 2, 20, 0));
+
+                Assert.Equal("Graph 2", set.CurrentGraph.Title);
+                var table = chart.PeAnnotation.Table;
+                table.Working = 4;
+                var current = table.BackColor;
+                Assert.NotEqual(Color.Empty, current);
+                foreach (var graphOne in new[] { 0, 1, 3 })
+                {
+                    table.Working = graphOne;
+                    Assert.Equal(Color.Empty, table.BackColor);
+                }
+                foreach (var graphTwo in new[] { 5, 7 })
+                {
+                    table.Working = graphTwo;
+                    Assert.Equal(current, table.BackColor);
+                }
             }
         }
 

@@ -122,6 +122,12 @@ namespace RenlaLor.Tests
                 Assert.Empty(hourly.Graphs.CurrentGraph.Plots);
                 Assert.Null(grid.Rows[2].Cells[0].Value);
 
+                DoubleClick(grid, 0);
+                DoubleClick(grid, 2);
+                Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(1, 2));
+                DoubleClick(grid, 0);
+                Assert.Equal("Zone Air System Sensible Heating Energy", hourly.Graphs.CurrentGraph.SelectedPlot.ReportType);
+
                 Select(form, Tab(form, FrequencyType.Daily));
                 Assert.Equal(new[] { "Site Outdoor Air Drybulb Temperature", "Zone Air System Sensible Heating Energy" }, Column(grid, 1));
                 Assert.Equal(new[] { "C", "kWh" }, Column(grid, 3));
@@ -148,6 +154,25 @@ namespace RenlaLor.Tests
                 Assert.Equal(new[] { "W", "W", "C" }, Column(grid, 3));
                 Assert.Equal(SortOrder.Descending, grid.Columns[3].HeaderCell.SortGlyphDirection);
             }
+        }
+
+        [Fact]
+        public void ResizedColumnLeavesTheColumnsFillingTheGrid()
+        {
+            var unitsVisible = Settings.Default.GridUnitsVisible;
+            using (var form = Start(TestFiles.WriteEso(TestFiles.NewFolder())))
+            {
+                var grid = Field<Grid>(form, "_grid");
+                Settings.Default.GridUnitsVisible = true;
+                grid.SetDataGridColumnWidths();
+                var filled = grid.Columns.Cast<DataGridViewColumn>().Sum(c => c.Width);
+                foreach (var column in new[] { 3, 4, 2 })
+                {
+                    grid.Columns[column].Width -= 20;
+                    Assert.Equal(filled, grid.Columns.Cast<DataGridViewColumn>().Sum(c => c.Width));
+                }
+            }
+            Settings.Default.GridUnitsVisible = unitsVisible;
         }
 
         [Fact]

@@ -47,6 +47,28 @@ namespace RenlaLor.Tests
             Assert.Equal(new[] { 0, 1, 2 }, labels.Select(l => l.id));
             Assert.Equal(new[] { "Environment", "ZONE ONE" }, file.GetAreas(FrequencyType.Daily));
             Assert.Null(file.DstStartDate);
+
+            file.OpenDRB();
+            var second = new RenlaLorFile();
+            second.InitialiseDRB(drb);
+            file.Close();
+            Assert.Equal(file.PossibleRFs, second.PossibleRFs);
+        }
+
+        [Fact]
+        public void EsoValueWithExponentIsReadAndABadValueFailsTheImport()
+        {
+            var eso = TestFiles.WriteEso(TestFiles.NewFolder());
+            File.WriteAllText(eso, File.ReadAllText(eso).Replace("\n9,1000\n", "\n9,1.5E+03\n"));
+            var file = new RenlaLorFile();
+            file.ImportESOResults(eso);
+            file.Frequency = FrequencyType.Hourly;
+            Assert.True(file.GetVariableResults("Electricity:Facility", "Electricity:Facility [J]", out var values));
+            Assert.Equal(new[] { 1500.0, 2000 }, values.Take(2));
+
+            File.WriteAllText(eso, File.ReadAllText(eso).Replace("\n8,7200\n", "\n8,abc\n"));
+            var error = Assert.Throws<Exception>(() => new RenlaLorFile().ImportESOResults(eso));
+            Assert.Contains("Failed to convert 'abc' to double", error.Message);
         }
 
         [Fact]
@@ -82,7 +104,8 @@ namespace RenlaLor.Tests
                 bw.Write(1); bw.Write("C");
                 bw.Write(0);
             }
-            var file = new RenlaLorFile();
+            // Read into an instance that already holds another file.
+            var file = Import(out _);
             file.InitialiseDRB(path);
             Assert.Equal(new[] { FrequencyType.Daily }, file.PossibleRFs);
             file.Frequency = FrequencyType.Daily;

@@ -57,7 +57,7 @@ namespace RenlaLor.Tests
                 Assert.Equal(-5, chart.PeGrid.Configure.ManualMinY);
                 Assert.True(chart.PeGrid.Zoom.Mode);
                 Assert.Equal(zoomMin, chart.PeGrid.Zoom.MinX);
-                Assert.Equal(15, chart.PeUserInterface.Scrollbar.CursorPageAmount);
+                Assert.Equal(17, chart.PeUserInterface.Scrollbar.CursorPageAmount);
                 Assert.Equal(5, tab.CrosshairPoint);
                 Assert.Equal(5, graphs.CurrentGraph.SelectedPlotXIndex);
                 Assert.Same(plot, graphs.CurrentGraph.SelectedPlot);
@@ -93,8 +93,10 @@ namespace RenlaLor.Tests
                 DoubleClick(grid, 1);
                 var plots = Tab(form, FrequencyType.Hourly).GraphControl.Graphs.CurrentGraph.Plots;
                 Assert.Equal(new[] { "other", "run" }, plots.Select(p => p.ResultsSetId));
+                Raise(grid, "OnCellClick", new DataGridViewCellEventArgs(1, 1));
 
                 form.RemoveResults(other);
+                Assert.Equal("run", Tab(form, FrequencyType.Hourly).GraphControl.Graphs.CurrentGraph.SelectedPlot.ResultsSetId);
                 Assert.False(File.Exists(other.ResultsFileFullPath));
                 Assert.Equal("run", Assert.Single(plots = Tab(form, FrequencyType.Hourly).GraphControl.Graphs.CurrentGraph.Plots).ResultsSetId);
                 Assert.Equal("run", form.CurrentSet.Identity);

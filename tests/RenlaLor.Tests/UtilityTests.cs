@@ -14,6 +14,7 @@ namespace RenlaLor.Tests
             var uc = new UnitConverter();
             Assert.Equal(212, uc.Convert("C", "F", 100), 9);
             Assert.Equal(100, uc.ConvertBack("F", "C", 212), 9);
+            Assert.Equal(0.000526565, uc.Convert("J/K", "Btu/F", 1), 12);
             Assert.Equal(3.4121412858518, uc.Convert("W", null, 1, out var defaultUnits), 9);
             Assert.Equal("Btu/h", defaultUnits);
             var hour = new IntervalDate(1, 1, 1, 0, 0, 0, 60, "Monday");

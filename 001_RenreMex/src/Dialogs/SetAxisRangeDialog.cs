@@ -23,11 +23,11 @@ namespace RenreMex.Dialogs
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            MyAxis.UseDefaultRange = radioButtonDefaultAxisRange.Checked;
             DialogResult = DialogResult.OK;
 
-            if (MyAxis.UseDefaultRange)
+            if (radioButtonDefaultAxisRange.Checked)
             {
+                MyAxis.UseDefaultRange = true;
                 return;
             }
 
@@ -56,6 +56,8 @@ namespace RenreMex.Dialogs
                 DialogResult = DialogResult.None;
                 return;
             }
+            // The axis changes only once the range is valid, so a cancelled dialog leaves it as it was.
+            MyAxis.UseDefaultRange = false;
             MyAxis.RangeMin = min;
             MyAxis.RangeMax = max;
         }

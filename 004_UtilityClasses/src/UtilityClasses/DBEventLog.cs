@@ -22,15 +22,21 @@ namespace UtilityClasses
             // assemblies, each with its own messages.
             var callerAssembly = Assembly.GetCallingAssembly();
             var assemblyName = callerAssembly.GetName().Name;
-            // Messages are loaded once per assembly and cached for the life of the process.
-            if (!Messages.ContainsKey(assemblyName))
-                Initialise(assemblyName, callerAssembly);
-            // T must have a member named "Source"; its resource text names the event source, and
-            // Enum.Parse throws if the member is absent.
-            string s = Messages[assemblyName][(T)Enum.Parse(typeof(T), "Source")];
+            // Messages are loaded once per assembly and cached for the life of the process; the
+            // cache is shared by every thread, so it is only touched under its lock.
+            string s, message;
+            lock (Messages)
+            {
+                if (!Messages.ContainsKey(assemblyName))
+                    Initialise(assemblyName, callerAssembly);
+                // T must have a member named "Source"; its resource text names the event source, and
+                // Enum.Parse throws if the member is absent.
+                s = Messages[assemblyName][(T)Enum.Parse(typeof(T), "Source")];
+                message = Messages[assemblyName][id];
+            }
             // Nothing is written when the source is not registered on this machine.
             if (EventLog.SourceExists(s))
-                new Thread(() => EventLog.WriteEntry(s, string.Format(Messages[assemblyName][id], args), level, (int)(object)id)).Start();
+                new Thread(() => EventLog.WriteEntry(s, string.Format(message, args), level, (int)(object)id)).Start();
         }
 
         private static void Initialise(string assemblyName, Assembly callerAssembly)

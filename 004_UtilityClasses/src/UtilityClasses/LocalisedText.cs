@@ -70,30 +70,28 @@ namespace UtilityClasses
 
             // Files are decoded as UTF-7, so changing this changes how non-ASCII text in existing
             // files reads.
-            var sr = new StreamReader(fileName, Encoding.UTF7);
-            while (!sr.EndOfStream)
+            using (var sr = new StreamReader(fileName, Encoding.UTF7))
             {
-                string strLine = sr.ReadLine();
-
-                if (!string.IsNullOrEmpty(strLine))
+                while (!sr.EndOfStream)
                 {
-                    // Each line is code TAB text. Text after a second tab is dropped, a line
-                    // without a tab maps its code to "", and a repeated code keeps its last value.
-                    string[] vals = strLine.Split('\t');
-                    if (vals.Length > 1)
+                    string strLine = sr.ReadLine();
+
+                    if (!string.IsNullOrEmpty(strLine))
                     {
-                        _text[vals[0]] = vals[1];
-                    }
-                    else if (vals.Length == 1)
-                    {
-                        _text[vals[0]] = "";
+                        // Each line is code TAB text. Text after a second tab is dropped, a line
+                        // without a tab maps its code to "", and a repeated code keeps its last value.
+                        string[] vals = strLine.Split('\t');
+                        if (vals.Length > 1)
+                        {
+                            _text[vals[0]] = vals[1];
+                        }
+                        else if (vals.Length == 1)
+                        {
+                            _text[vals[0]] = "";
+                        }
                     }
                 }
             }
-            // Any instance read from an existing file becomes current here, even an empty one or
-            // one constructed directly, before ChangeUILanguage checks the count.
-            _current = this;
-            _currentLanguageCode = language;
         }
 
         /// <summary>  
@@ -119,6 +117,7 @@ namespace UtilityClasses
                 if (obj._text.Count > 0)
                 {
                     _current = obj;
+                    _currentLanguageCode = language;
                     SetDefaultCulture(culture[language - 1]);
                     if (UiLanguageChanged != null)
                     {

@@ -65,7 +65,7 @@ namespace UtilityClasses
                 new Conversion("g/m-s-K", "lb/ft-s-F", 0.000373574867724868, 0, 0),
                 new Conversion("GJ", "ton-hrs", 78.9889415481832, 0, 0),
                 new Conversion("J", "Wh", 0.000277777777777778, 0, 0),
-                new Conversion("J/K", "Btu/F", 526.565, 0, 0),
+                new Conversion("J/K", "Btu/F", 0.000526565, 0, 0),
                 new Conversion("J/kg", "Btu/lb", 0.00042986, 0, 0),
                 new Conversion("J/kg-K", "Btu/lb-F", 0.000239005736137667, 0, 0),
                 new Conversion("J/kg-K2", "Btu/lb-F2", 0.000132889924714692, 0, 0),

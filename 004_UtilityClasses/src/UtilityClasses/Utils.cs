@@ -121,9 +121,9 @@ namespace UtilityClasses
                 {
                     Directory.CreateDirectory(outFolder);
                 }
-                // Named to the second with 12-hour "hh" and no AM/PM, so 01:00:05 and 13:00:05 on
-                // one day give the same name, and StreamWriter replaces an existing file.
-                string outFile = string.Format("{0}{1}error_{2:dd-MM-yyyy_hh-mm-ss}.txt", outFolder,
+                // Named to the second with the 24-hour "HH", so 01:00:05 and 13:00:05 on one day
+                // give two files; StreamWriter replaces an existing file of the same second.
+                string outFile = string.Format("{0}{1}error_{2:dd-MM-yyyy_HH-mm-ss}.txt", outFolder,
                                                Path.DirectorySeparatorChar, DateTime.Now);
                 using (var sw = new StreamWriter(outFile))
                 {
