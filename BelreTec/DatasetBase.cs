@@ -23,7 +23,7 @@ namespace BelreTec
             {
                 if (_endDate == null) return null;
                 // A stored date with this Month value is reported as having no end date.
-                if (_endDate.Month == 1162167621L)
+                if (_endDate.Month == RenlaLorFile.EmptyEndDate)
                 {
                     return null;
                 }
@@ -37,7 +37,7 @@ namespace BelreTec
             {
                 if (_dstStartDate == null) return null;
                 // Same handling for the DST start date, with its own sentinel value.
-                if (_dstStartDate.Month == 3520188881L)
+                if (_dstStartDate.Month == RenlaLorFile.EmptyDstStart)
                 {
                     return null;
                 }
@@ -50,7 +50,7 @@ namespace BelreTec
             get
             {
                 if (_dstEndDate == null) return null;
-                if (_dstEndDate.Month == 3537031890L)
+                if (_dstEndDate.Month == RenlaLorFile.EmptyDstEnd)
                 {
                     return null;
                 }

@@ -54,7 +54,7 @@ namespace BelreTec
         /// </summary>
         public static long GetOffsetForDstBlock(int version)
         {
-            if (version < DrbConstants.FirstVersionWithDstBlocks || version > MaxVersion)
+            if (version < FirstVersionWithDstBlocks || version > MaxVersion)
             {
                 throw new Exception("DrbConstants : GetOffsetForDstBlock : Bad DRB version");
             }

@@ -19,9 +19,9 @@ namespace BelreTec
 		private const int FrequencyCount = 5;
 		private const int DateBlockSize = 8;
 		private const int EmptyStartDate = 0x53535353;
-		private const int EmptyEndDate = 0x45454545;
-		private const uint EmptyDstStart = 0xD1D1D1D1;
-		private const uint EmptyDstEnd = 0xD2D2D2D2;
+		internal const int EmptyEndDate = 0x45454545;
+		internal const uint EmptyDstStart = 0xD1D1D1D1;
+		internal const uint EmptyDstEnd = 0xD2D2D2D2;
 		public string FileName { get; set; }
 
 		private FrequencyType _frequency;
@@ -192,17 +192,17 @@ namespace BelreTec
 			/// </summary>
 			public void WriteStartDate(BinaryWriter bw)
 			{
-				long tctPos = bw.BaseStream.Position;
+				long savedPosition = bw.BaseStream.Position;
 				bw.BaseStream.Position = StartDateOffset;
 				StartDate.Write(bw);
-				bw.BaseStream.Position = tctPos;
+				bw.BaseStream.Position = savedPosition;
 			}
 			public void WriteEndDate(BinaryWriter bw)
 			{
-				long tctPos = bw.BaseStream.Position;
+				long savedPosition = bw.BaseStream.Position;
 				bw.BaseStream.Position = EndDateOffset;
 				EndDate.Write(bw);
-				bw.BaseStream.Position = tctPos;
+				bw.BaseStream.Position = savedPosition;
 			}
 
 			/// <summary>
@@ -845,7 +845,7 @@ namespace BelreTec
 			ReadESOLine(); // gets first results line - ignored
 			// First pass over the results counts the intervals per frequency. The file space is
 			// sized from these counts before any value is written.
-			var counts = new int[5];
+			var counts = new int[FrequencyCount];
 			for (int rf = 0; rf < FrequencyCount; rf++)
 				counts[rf] = 0;
 
@@ -1091,14 +1091,14 @@ namespace BelreTec
 				throw new Exception(
 					"Energy Plus Id 2 - 5 expected, got '" + _epReportCode +
 					"'" + StrLineNumber());
-			WriterDataset dataS = _writerDatasets[_epReportCode];
-			dataS.CurrentInterval++;
+			WriterDataset dataset = _writerDatasets[_epReportCode];
+			dataset.CurrentInterval++;
 
 			// If this is first interval, write start date values
-			if (dataS.IsFirstInterval)
+			if (dataset.IsFirstInterval)
 			{
-				dataS.StartDate = GetIntervalDate();
-				dataS.WriteStartDate(_resultsOut);
+				dataset.StartDate = GetIntervalDate();
+				dataset.WriteStartDate(_resultsOut);
 
 				// Get first value of DST if appropriate
 				if (_epReportCode == 0 || _epReportCode == 1)
@@ -1125,10 +1125,9 @@ namespace BelreTec
 			}
 
 			// Values common initialisation
-			dataS.EndDate = GetIntervalDate();
-			int intervalCount = dataS.IntervalCount; // For ease
-			int intDataSize = intervalCount * sizeof(double); // Jump between results sets in a header type
-			var varResultsStart = dataS.ResultsOffset + dataS.CurrentInterval * sizeof(double);
+			dataset.EndDate = GetIntervalDate();
+			int intDataSize = dataset.IntervalCount * sizeof(double); // Jump between results sets in a header type
+			var varResultsStart = dataset.ResultsOffset + dataset.CurrentInterval * sizeof(double);
 			try
 			{
 				// Each variable row is written at ResultsOffset + (variable index * IntervalCount
@@ -1136,9 +1135,9 @@ namespace BelreTec
 				// goes to ResultsOffset + (48 + 5) * 8.
 				while (ReadNextMainLine() && IsReportVariableKey(_epReportCode))
 				{
-					// dataS.CurrentInterval is easyness for intervalIndex
+					// dataset.CurrentInterval is easyness for intervalIndex
 					_resultsOut.BaseStream.Position = varResultsStart +
-								(long)dataS.GetResultIndex(_epReportCode) * intDataSize;
+								(long)dataset.GetResultIndex(_epReportCode) * intDataSize;
 					_resultsOut.Write(StrToDouble(_fields[1]));
 				}
 			}
@@ -1182,10 +1181,10 @@ namespace BelreTec
 		/// <param name="bw">Writer to write to</param>
 		public void WriteDstStartDate(BinaryWriter bw)
 		{
-			long cp = bw.BaseStream.Position;
+			long savedPosition = bw.BaseStream.Position;
 			bw.BaseStream.Position = _dstStartDateOffset;
 			_dstStartInterval.Write(bw);
-			bw.BaseStream.Position = cp;
+			bw.BaseStream.Position = savedPosition;
 		}
 
 		/// <summary>
@@ -1194,10 +1193,10 @@ namespace BelreTec
 		/// <param name="bw">Writer to write to</param>
 		public void WriteDstEndDate(BinaryWriter bw)
 		{
-			long cp = bw.BaseStream.Position;
+			long savedPosition = bw.BaseStream.Position;
 			bw.BaseStream.Position = _dstEndDateOffset;
 			_dstEndInterval.Write(bw);
-			bw.BaseStream.Position = cp;
+			bw.BaseStream.Position = savedPosition;
 		}
 
 		/// <summary>
@@ -1263,8 +1262,7 @@ namespace BelreTec
 					// A daily row whose fields 6 and 7 read 0 and 60 is filed as hourly (code 1),
 					// otherwise as timestep (code 0); for example "2,1,1,1,0,1,0.00,60.00,..."
 					// maps to hourly.
-					byte normalisingValue = (byte)(((int)StrToDouble(_fields[6].Trim()) == 0 && (int)StrToDouble(_fields[7].Trim()) == 60) ? 1 : 0);
-					id = normalisingValue;
+					id = (int)StrToDouble(_fields[6].Trim()) == 0 && (int)StrToDouble(_fields[7].Trim()) == 60 ? 1 : 0;
 				}
 			}
 			_epReportCode = id;

@@ -27,7 +27,7 @@ namespace UtilityClasses
         public static string CreateNewTempFolder(string parentFolder)
         {
             var newPath = GetNewTempFolder(parentFolder);
-          Directory.CreateDirectory(newPath);
+            Directory.CreateDirectory(newPath);
             return newPath;
         }
         public static string GetNewTempFolder(string parentFolder)

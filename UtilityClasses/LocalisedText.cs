@@ -109,7 +109,7 @@ namespace UtilityClasses
             // the current code does nothing and raises no event.
             if (language != _currentLanguageCode)
             {
-                var assembly = System.Reflection.Assembly.GetExecutingAssembly();
+                var assembly = Assembly.GetExecutingAssembly();
                 var thisDirectory = Path.GetDirectoryName(assembly.Location);
                 var obj = new LocalisedText(thisDirectory, language);
                 // With no file or no entries, the culture is left as it was and no event is
@@ -142,16 +142,16 @@ namespace UtilityClasses
             var info = typeof(System.Globalization.CultureInfo);
             try
             {
-                info.InvokeMember("s_userDefaultCulture", System.Reflection.BindingFlags.SetField | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, def, new object[] { def });
-                info.InvokeMember("s_userDefaultUICulture", System.Reflection.BindingFlags.SetField | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, def, new object[] { def });
+                info.InvokeMember("s_userDefaultCulture", BindingFlags.SetField | BindingFlags.NonPublic | BindingFlags.Static, null, def, new object[] { def });
+                info.InvokeMember("s_userDefaultUICulture", BindingFlags.SetField | BindingFlags.NonPublic | BindingFlags.Static, null, def, new object[] { def });
             }
             catch
             {
             }
             try
             {
-                info.InvokeMember("m_userDefaultCulture", System.Reflection.BindingFlags.SetField | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, def, new object[] { def });
-                info.InvokeMember("m_userDefaultUICulture", System.Reflection.BindingFlags.SetField | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, def, new object[] { def });
+                info.InvokeMember("m_userDefaultCulture", BindingFlags.SetField | BindingFlags.NonPublic | BindingFlags.Static, null, def, new object[] { def });
+                info.InvokeMember("m_userDefaultUICulture", BindingFlags.SetField | BindingFlags.NonPublic | BindingFlags.Static, null, def, new object[] { def });
             }
             catch
             {

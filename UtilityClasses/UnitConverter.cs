@@ -421,8 +421,7 @@ namespace UtilityClasses
         public bool IsSiUnit(string units)
         {
             // Exact, case-sensitive match, so "kj" and "MJ/m2" return false.
-            bool isSiUnit = _siUnits.Contains(units);
-            return isSiUnit;
+            return _siUnits.Contains(units);
         }
 
         /// <summary>

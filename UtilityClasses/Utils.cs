@@ -135,7 +135,7 @@ namespace UtilityClasses
                     }
                 }
             }
-            catch (Exception )
+            catch (Exception)
             {
                 return false;
             }
