@@ -425,7 +425,7 @@ namespace TalteDor
                 TotalTimesteps = TotalHours * TimestepsUsed.Count;
             }
 
-            return !(TotalPlots == 0);
+            return TotalPlots != 0;
         }
 
         /// <summary>
@@ -931,8 +931,7 @@ namespace TalteDor
                 // Hourly includes MaxEndDate itself, but the other frequencies stop before it.
                 for (DateTime dt = MinEndDate; dt.CompareTo(MaxEndDate) < (Frequency == FrequencyType.Hourly ? 1 : 0); dt = dt.AddDays(IntervalDate.OLETimestep(dt, Frequency, MinTimestep)))
                 {
-                    var x = dt.ToOADate();
-                    res.Add(x);
+                    res.Add(dt.ToOADate());
                 }
             }
 
@@ -947,7 +946,7 @@ namespace TalteDor
         /// <param name="includeTime">True to include the time, false to return just the date.</param>
         /// 
         /// <returns>Formatted date.</returns>
-        private string MyGetDate(DateTime dt, bool includeTime)
+        private string FormatDate(DateTime dt, bool includeTime)
         {
             if (!includeTime)
             {
@@ -971,8 +970,8 @@ namespace TalteDor
 
             // Any frequency ordered at or before Hourly shows times. Start and End, when set,
             // override the computed dates.
-            string start = MyGetDate(Start == null ? MinEndDate : Start.StartDate, (Frequency <= FrequencyType.Hourly));
-            string end = MyGetDate(End == null ? MaxEndDate : End.StartDate, (Frequency <= FrequencyType.Hourly));
+            string start = FormatDate(Start == null ? MinEndDate : Start.StartDate, (Frequency <= FrequencyType.Hourly));
+            string end = FormatDate(End == null ? MaxEndDate : End.StartDate, (Frequency <= FrequencyType.Hourly));
 
             return start + " - " + end + ", " + Utils.FrequencyTypeAsLocalisedString(Frequency);
         }

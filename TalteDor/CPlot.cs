@@ -13,14 +13,14 @@ namespace TalteDor
     public class CPlot : IPlot
     {
         private object _tag;
-	    private List<float> _results;
+        private List<float> _results;
 
-	    public string ResultsSetId { get; set; }
-	    public string ReportType { get; set; }
-	    public string Area { get; set; }
-	    public string Unit { get; set; }
-	    public float MaxResult { get; set; }
-	    public float MinResult { get; set; }
+        public string ResultsSetId { get; set; }
+        public string ReportType { get; set; }
+        public string Area { get; set; }
+        public string Unit { get; set; }
+        public float MaxResult { get; set; }
+        public float MinResult { get; set; }
 
         public object Tag
         {
@@ -60,7 +60,7 @@ namespace TalteDor
             Results = new List<float>(results);
         }
 
-		private void Initialize(string resultsSetId, string reportType, string area, string unit, object tag, List<float> results)
+        private void Initialize(string resultsSetId, string reportType, string area, string unit, object tag, List<float> results)
         {
             ResultsSetId = resultsSetId;
             ReportType = reportType;
@@ -71,23 +71,22 @@ namespace TalteDor
         }
 
         private void GetMaxMin()
-	    {
-	        // A null list keeps the previous extremes; an empty list gives MaxResult =
-	        // float.MinValue and MinResult = float.MaxValue.
-	        if (_results == null) return;
+        {
+            // A null list keeps the previous extremes; an empty list gives MaxResult =
+            // float.MinValue and MinResult = float.MaxValue.
+            if (_results == null) return;
 
-	        var maxResult = float.MinValue;
-	        var minResult = float.MaxValue;
+            var maxResult = float.MinValue;
+            var minResult = float.MaxValue;
 
-	        foreach (var result in _results)
-	        {
-	            var value = result;
-                if (value > maxResult) maxResult = value;
-                if (value < minResult) minResult = value;
-	        }
+            foreach (var result in _results)
+            {
+                if (result > maxResult) maxResult = result;
+                if (result < minResult) minResult = result;
+            }
 
-	        MaxResult = (float)maxResult;
-            MinResult = (float)minResult;
-	    }
+            MaxResult = maxResult;
+            MinResult = minResult;
+        }
     }
 }

@@ -61,8 +61,7 @@ namespace TalteDor
         /// </summary>
         public void Remove(string resultsSetId)
         {
-            var newList = _myPlots.Where(plot => plot.ResultsSetId != resultsSetId).ToList();
-            _myPlots = newList;
+            _myPlots = _myPlots.Where(plot => plot.ResultsSetId != resultsSetId).ToList();
         }
 
         /// <summary>
@@ -71,8 +70,7 @@ namespace TalteDor
         /// </summary>
         private int GetIndex(string resultsSetId, string reportType, string area)
         {
-            var stopCount = _myPlots.TakeWhile(plot => (plot.ResultsSetId != resultsSetId || plot.Area != area || plot.ReportType != reportType)).Count();
-            return stopCount;
+            return _myPlots.TakeWhile(plot => (plot.ResultsSetId != resultsSetId || plot.Area != area || plot.ReportType != reportType)).Count();
         }
 
         public bool Remove(CPlot plot)

@@ -149,31 +149,31 @@ namespace TalteDor
             }
             else
             {
-                var original_as_array_obj = original as Array;
+                var originalArray = original as Array;
                 // Array.Clone is shallow; reference elements are replaced by their own deep copies
                 // below.
-                var cloned_array = (Array)original_as_array_obj.Clone();
-                copies.Add(original, cloned_array);
-                var original_element_type = type.GetElementType();
-                if (original_element_type != null && !original_element_type.IsValueType)
+                var clonedArray = (Array)originalArray.Clone();
+                copies.Add(original, clonedArray);
+                var elementType = type.GetElementType();
+                if (elementType != null && !elementType.IsValueType)
                 {
                     var lengths = new int[type.GetArrayRank()];
-                    var indicies = new int[lengths.Length];
-                    for (var i = 0; i < lengths.Length; ++i) lengths[i] = cloned_array.GetLength(i);
+                    var indices = new int[lengths.Length];
+                    for (var i = 0; i < lengths.Length; ++i) lengths[i] = clonedArray.GetLength(i);
                     var p = lengths.Length - 1;
                     do
                     {
                         // An empty array has no index 0 to read, but the do loop runs once anyway.
-                        if (cloned_array.Length > 0)
+                        if (clonedArray.Length > 0)
                         {
-                            var val = cloned_array.GetValue(indicies);
+                            var val = clonedArray.GetValue(indices);
                             if (val != null)
-                                cloned_array.SetValue(val.DeepClone(copies), indicies);
+                                clonedArray.SetValue(val.DeepClone(copies), indices);
                         }
-                    } while (Increment(indicies, lengths, p));
+                    } while (Increment(indices, lengths, p));
                 }
 
-                return (T)(object)cloned_array;
+                return (T)(object)clonedArray;
             }
         }
 
@@ -182,16 +182,16 @@ namespace TalteDor
         /// Advances a multi-dimensional index like an odometer with the last dimension fastest;
         /// returns false after the last element. For lengths [2,2]: [0,0],[0,1],[1,0],[1,1].
         /// </summary>
-        static bool Increment(int[] indicies, int[] lengths, int p)
+        static bool Increment(int[] indices, int[] lengths, int p)
         {
             if (p > -1)
             {
-                indicies[p]++;
-                if (indicies[p] < lengths[p])
+                indices[p]++;
+                if (indices[p] < lengths[p])
                     return true;
-                if (Increment(indicies, lengths, p - 1))
+                if (Increment(indices, lengths, p - 1))
                 {
-                    indicies[p] = 0;
+                    indices[p] = 0;
                     return true;
                 }
                 return false;

@@ -108,8 +108,7 @@ namespace TalteDor
             // Stored areas keep the source unit in brackets, so the converted unit label is
             // swapped back before matching.
             var areaUnconverted = area.Replace("[" + units + "]", "[" + sourceUnits + "]");
-            var result = _plots.Find(p => p.ResultsSetId == resultsSetId && p.ReportType == reportType && p.Area == areaUnconverted);
-            return result;
+            return _plots.Find(p => p.ResultsSetId == resultsSetId && p.ReportType == reportType && p.Area == areaUnconverted);
         }
 
         public bool FindPlotAndSetAsSelected(string resultsSetId, string reportType, string area)

@@ -326,16 +326,14 @@ namespace TalteDor
             IntervalDate dstE = MyGraphSet.DstEnd;
             if (MyGraphSet.Frequency == FrequencyType.Hourly || MyGraphSet.Frequency == FrequencyType.TimeStep)
             {
-                // The object casts compare references directly, which avoids any overloaded == on
-                // IntervalDate.
-                if ((object)dstS != null || (object)dstE != null)
+                if (dstS != null || dstE != null)
                 {
                     PeGrid.Option.DayLightSavings = true;
                     PeAnnotation.Show = true;
                     // Line annotation slot 0 holds the DST start marker and slot 1 holds the DST
                     // end marker.
                     PeAnnotation.Line.TopMargin = "000";
-                    if ((object)dstS != null)
+                    if (dstS != null)
                     {
                         DateTime dt = dstS.NearestSundayAfter();
                         int sundayInMonth = dstS.SundayInMonth(dt);
@@ -346,7 +344,7 @@ namespace TalteDor
                         PeAnnotation.Line.XAxisColor[0] = Color.FromArgb(198, 0, 0);
                         PeAnnotation.Line.XAxisType[0] = LineAnnotationType.AxisText;
                     }
-                    if ((object)dstE != null)
+                    if (dstE != null)
                     {
                         DateTime dt = dstE.NearestSundayBefore();
                         int sundayInMonth = dstE.SundayInMonth(dt);
@@ -548,9 +546,8 @@ namespace TalteDor
         {
             int index = 0;
             var xArray = MyGraphSet.AllConvertedPlots.TimeSequence;
-            foreach (double xArrayval in xArray)
+            foreach (double xValue in xArray)
             {
-                double xValue = (xArrayval);
                 if (xValue > limit)
                 {
                     return isLowerLimit ? index : index - 1;
@@ -676,7 +673,6 @@ namespace TalteDor
             PePlot.Option.GraphDataLabels = arraySize == 1;
             // double.MinValue marks missing values. With NullDataGaps set, those values break the
             // line. CreateCrossHairRow also skips this value.
-            PeData.NullDataValue = double.MinValue;
             PeData.NullDataValue = double.MinValue;
 
             PePlot.Option.NullDataGaps = true;
@@ -892,9 +888,7 @@ namespace TalteDor
                     PeAnnotation.Table.FontSizeFixed = false;
                     PeAnnotation.Table.Location = _graphAxisLocation[graphIndex];
                     // The InsideAxis0 value is reused, cast as an axis location.
-                    PeAnnotation.Table.AxisLocation =
-                        (SGraphTAAxisLocation)
-                            Convert.ToInt32(SGraphTALocation.InsideAxis0);
+                    PeAnnotation.Table.AxisLocation = (SGraphTAAxisLocation)SGraphTALocation.InsideAxis0;
 
                     PeAnnotation.Table.Show = true;
                     int index = 0;

@@ -131,21 +131,19 @@ namespace TalteDor
 
             foreach (double d in _results)
             {
-                double val = d;
-
-                if (val > max)
+                if (d > max)
                 {
-                    max = val;
+                    max = d;
                 }
 
-                if (val < min)
+                if (d < min)
                 {
-                    min = val;
+                    min = d;
                 }
             }
 
-            MaxResult = (double)max;
-            MinResult = (double)min;
+            MaxResult = max;
+            MinResult = min;
         }
         #endregion
     }
