@@ -9,11 +9,11 @@ namespace RenreMex
 	{
 		public GraphTab() { }
 
-		public GraphTab(string lable) : base(lable) 
+		public GraphTab(string label) : base(label) 
 		{
 			CrosshairSubset = -1;
 			CrosshairPoint = -1;
-			Frequency = lable;
+			Frequency = label;
 
 			GraphControl = new TalteDorControl();
 			GraphControl.DataPointClicked += OnDataPointClicked;

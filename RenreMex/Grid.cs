@@ -61,7 +61,7 @@ namespace RenreMex
 			get
 			{
 			    if (SelectedGridRow == null) return String.Empty;
-				return (string)SelectedGridRow.Cells[2].Value;
+				return (string)SelectedGridRow.Cells[(int)ColumnType.Area].Value;
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace RenreMex
 			get
 			{
                 if (SelectedGridRow == null) return String.Empty;
-                return (string)SelectedGridRow.Cells[1].Value;
+                return (string)SelectedGridRow.Cells[(int)ColumnType.ReportType].Value;
 			}
 		}
 
@@ -81,7 +81,7 @@ namespace RenreMex
 			get
 			{
                 if (SelectedGridRow == null) return String.Empty;
-                return (string)SelectedGridRow.Cells[3].Value;
+                return (string)SelectedGridRow.Cells[(int)ColumnType.DisplayUnits].Value;
 			}
 		}
 
@@ -91,7 +91,7 @@ namespace RenreMex
 			get
 			{
                 if (SelectedGridRow == null) return String.Empty;
-                return (string)SelectedGridRow.Cells[4].Value;
+                return (string)SelectedGridRow.Cells[(int)ColumnType.Units].Value;
 			}
 		}
 
@@ -151,18 +151,18 @@ namespace RenreMex
 		// Called if the user goes into options and changes the Unit, display units settings
 		public void UpdateFromOptions(IntervalDate interval)
 		{
-			Columns[4].Visible = Settings.Default.GridUnitsVisible;
+			Columns[(int)ColumnType.Units].Visible = Settings.Default.GridUnitsVisible;
 
 			SetDataGridColumnWidths(null);
 
 			var converter = new UnitConverter();
 			foreach (DataGridViewRow row in Rows)
 			{
-				var origUnits = row.Cells[4].Value.ToString();
+				var origUnits = row.Cells[(int)ColumnType.Units].Value.ToString();
 				var timestepIsPower = IsPower(interval.Frequency);
                 
 				string originalUnit;
-				converter.ConvertToPowerOrEnergy(2002, 1, 1, timestepIsPower, origUnits, 1d, 1, interval, out originalUnit);
+				converter.ConvertToPowerOrEnergy(IntervalDate.BaseYear, 1, 1, timestepIsPower, origUnits, 1d, 1, interval, out originalUnit);
 				var displayUnits = originalUnit;
 				var convertedString = string.Empty;
 				var convert = false;
@@ -256,19 +256,19 @@ namespace RenreMex
                 if (convert || bIsScaled)
                 {
                     // Also update longform in grid
-                    var originalInfo = row.Cells[2].Value.ToString();
+                    var originalInfo = row.Cells[(int)ColumnType.Area].Value.ToString();
                     // hard coded assumption that the units are within []
                     if(originalInfo.Contains('['))
                     {
                         var originalUnitDescription = originalInfo.Substring(originalInfo.IndexOf('[') + 1,
                                                          originalInfo.IndexOf(']') - originalInfo.IndexOf('[') - 1);
-                        row.Cells[2].Value = originalInfo.Replace("[" + originalUnitDescription + "]",
+                        row.Cells[(int)ColumnType.Area].Value = originalInfo.Replace("[" + originalUnitDescription + "]",
                                                         "[" + displayUnits + "]");
                     }
                 }
 
 				// Update the display untis column
-				row.Cells[3].Value = displayUnits;
+				row.Cells[(int)ColumnType.DisplayUnits].Value = displayUnits;
 			}
 
 		}
@@ -378,14 +378,14 @@ namespace RenreMex
 
 		public bool RowIsTicked(int row)
 		{
-			return row >= 0 && row < Rows.Count && Rows[row].Cells[0].Value != null;
+			return row >= 0 && row < Rows.Count && Rows[row].Cells[(int)ColumnType.Selected].Value != null;
 		}
 
 		// Select row programmatically
 		public void SelectRow(int row)
 		{
 			if (row < 0 || row >= Rows.Count) return;
-			Rows[row].Cells[0].Selected = true;
+			Rows[row].Cells[(int)ColumnType.Selected].Selected = true;
 		}
 
 		public void GridDisplayEnabled(bool enabled)
@@ -408,7 +408,7 @@ namespace RenreMex
 				{
 					foreach (var row in visibleRows)
 					{
-						row.Cells[0].Value = null;
+						row.Cells[(int)ColumnType.Selected].Value = null;
 					}
 				}
 			}
@@ -491,10 +491,10 @@ namespace RenreMex
 
             if (!string.IsNullOrEmpty(lastSelectedReportType))
             {
-                foreach (var row in Rows.Cast<DataGridViewRow>().Where(row => row.Cells[1].Value.ToString().Equals(lastSelectedReportType)
-                                                                              && row.Cells[2].Value.ToString().Equals(lastSelectedArea)))
+                foreach (var row in Rows.Cast<DataGridViewRow>().Where(row => row.Cells[(int)ColumnType.ReportType].Value.ToString().Equals(lastSelectedReportType)
+                                                                              && row.Cells[(int)ColumnType.Area].Value.ToString().Equals(lastSelectedArea)))
                 {
-                    CurrentCell = row.Cells[0];
+                    CurrentCell = row.Cells[(int)ColumnType.Selected];
                     break;
                 }
             }

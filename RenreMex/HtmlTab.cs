@@ -23,7 +23,7 @@ namespace RenreMex
 
             var htmlFilePath = Path.Combine(Disc.SessionTempFolder, HtmlFile);
 
-            AddStyleBock(htmlFilePath);
+            AddStyleBlock(htmlFilePath);
 
 			_browser.DocumentCompleted += OnDocumentCompleted;
 
@@ -31,7 +31,7 @@ namespace RenreMex
 		}
 
         // Parse file then add default stylesheet. This will be superceeded in CSS if there is a style tag or stylesheet link already present
-        private void AddStyleBock(string htmlFile)
+        private void AddStyleBlock(string htmlFile)
         {
             try
             {

@@ -228,7 +228,7 @@ namespace RenreMex
 			UpdateTicks();
 			var row = set.LastActiveVariableRows[(int)frequency];
 			if (row >= 0 && row < _grid.Rows.Count)
-				_grid.CurrentCell = _grid.Rows[row].Cells[1];
+				_grid.CurrentCell = _grid.Rows[row].Cells[(int)ColumnType.ReportType];
 		}
 
 		private bool GetSelection(out GraphTab tab, out ResultsDataSet set, out List<VariableColumns> rows)
@@ -259,7 +259,7 @@ namespace RenreMex
 				return;
 			var graph = tab.GraphControl.Graphs.CurrentGraph;
 			for (int i = 0; i < rows.Count && i < _grid.Rows.Count; i++)
-				_grid.Rows[i].Cells[0].Value = graph != null && FindPlot(graph, set, rows[i]) != null ? _tick : null;
+				_grid.Rows[i].Cells[(int)ColumnType.Selected].Value = graph != null && FindPlot(graph, set, rows[i]) != null ? _tick : null;
 		}
 
 		/// <summary>

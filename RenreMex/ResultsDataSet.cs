@@ -133,7 +133,7 @@ namespace RenreMex
 				return !string.IsNullOrEmpty (_htmlFile);
 			}
 		}
-		#region VAG
+		#region Variable grid
 		/// <summary>
 		/// Gets or sets the grid columns.
 		/// </summary>
@@ -368,7 +368,7 @@ namespace RenreMex
 		{
 			// A fresh file object is always created, even with no saved name, so accessors that
 			// dereference ResultsFile do not hit null after loading.
-			ResultsFile = new BelreTec.RenlaLorFile();
+			ResultsFile = new RenlaLorFile();
 			if (SavedResultsFileName != null)
 				ResultsFile.InitialiseDRB (Path.Combine (tempPath, SavedResultsFileName));
 		}
@@ -393,66 +393,64 @@ namespace RenreMex
 
 			foreach (FrequencyType freq in list)
 			{
-				List<VariableColumns> grid_cols = ResultsFile.GetResultsVariableLabels (freq).Select (rv => new VariableColumns (rv.reportType, rv.area, rv.unit)).ToList();
+				List<VariableColumns> gridColumns = ResultsFile.GetResultsVariableLabels (freq).Select (rv => new VariableColumns (rv.reportType, rv.area, rv.unit)).ToList();
 				// Ordinal sort groups columns by report type independent of culture; List.Sort is
 				// not stable, so rows with equal report types may come out in any order.
-				grid_cols.Sort (CompareReportType);
+				gridColumns.Sort (CompareReportType);
 
-				VariableGridColumns.Add (grid_cols);
+				VariableGridColumns.Add (gridColumns);
 			}
 		}
 
-	/// <summary>
-	/// Sets up the results file xml file required.
-	/// </summary>
-	/// <param name="inputFile">The input file whic should be eso or drb.</param>
-	/// <param name="outFolder">The out folder.</param>
-	/// <returns>The identity of the results created.</returns>
-	/// <exception cref="Exception">Thrown if somthing went wrong with creating loading the results file</exception>
+		/// <summary>
+		/// Sets up the results file xml file required.
+		/// </summary>
+		/// <param name="inputFile">The input file whic should be eso or drb.</param>
+		/// <param name="outFolder">The out folder.</param>
+		/// <returns>The identity of the results created.</returns>
+		/// <exception cref="Exception">Thrown if somthing went wrong with creating loading the results file</exception>
 		private string CreateResultsFile(string inputFile, string outFolder)
 		{
 			string filename = Disc.GetFileNameWithoutExtension(inputFile);
-			string fnamestring = filename;
-			string new_filename = null;
+			string inputName = filename;
+			string newFileName = null;
 
 			if (filename != null)
 			{
 				filename = filename.Replace("#", "(HaSh)");  // '#'s cause problem when loading the .drb file
 			}
 
-			string test_name = filename;
-			string drb_name = Path.Combine (outFolder, filename + ".drb");
+			string safeInputName = filename;
+			string drbName = Path.Combine (outFolder, filename + ".drb");
 
 			// Loops until the name is free, so an existing .drb is never overwritten; each clash
 			// beeps and asks again, and cancelling aborts the whole construction with an
 			// exception.
-			while (File.Exists (drb_name))
+			while (File.Exists (drbName))
 			{
 				SystemSounds.Beep.Play();
 
 				// The prompt is always seeded with the original input name, not the last rejected
 				// one.
-				DialogResult result = TalteDorControl.GetItemFromDialog ("", LocalisedText.Current["14583"], fnamestring, out new_filename); // cannot have a file with same name '!'
+				DialogResult result = TalteDorControl.GetItemFromDialog ("", LocalisedText.Current["14583"], inputName, out newFileName); // cannot have a file with same name '!'
+				if (result != DialogResult.OK)
 				{
-					if (result != DialogResult.OK)
-					{
-						throw new Exception (LocalisedText.Current["14584"] + " '" + test_name + "' " + LocalisedText.Current["14585"]);
-					}
+					throw new Exception (LocalisedText.Current["14584"] + " '" + safeInputName + "' " + LocalisedText.Current["14585"]);
 				}
 
-				// If the dialog returns OK with no name, the same drb_name is tested again and the
+				// If the dialog returns OK with no name, the same drbName is tested again and the
 				// loop repeats.
-				if (new_filename != null)
+				if (newFileName != null)
 				{
 					// The same '#' substitution is applied to a typed name so it cannot
 					// reintroduce the character the first replace removed.
-					filename = new_filename.Replace ("#", "(HaSh)");
+					filename = newFileName.Replace ("#", "(HaSh)");
 				}
 
-				drb_name = Path.Combine (outFolder, filename + ".drb");
+				drbName = Path.Combine (outFolder, filename + ".drb");
 			}
 
-			ResultsFile = new BelreTec.RenlaLorFile();
+			ResultsFile = new RenlaLorFile();
 
 			try
 			{
@@ -463,12 +461,12 @@ namespace RenreMex
 				// The comparison ignores case, so ".ESO" is imported too.
 				if (string.Equals (Path.GetExtension (inputFile), ".eso", StringComparison.OrdinalIgnoreCase))
 				{
-					ResultsFile.ImportESOResults (inputFile, drb_name);
+					ResultsFile.ImportESOResults (inputFile, drbName);
 				}
 				else
 				{
-					File.Copy (inputFile, drb_name);
-					ResultsFile.InitialiseDRB (drb_name);
+					File.Copy (inputFile, drbName);
+					ResultsFile.InitialiseDRB (drbName);
 				}
 			}
 			catch (Exception ex)
@@ -481,7 +479,7 @@ namespace RenreMex
 
 			// Identity is the name the user typed or the input name, both without the "(HaSh)"
 			// substitution, so it can differ from the .drb file name on disc.
-			return new_filename ?? fnamestring;
+			return newFileName ?? inputName;
 		}
 	}
 	#endregion

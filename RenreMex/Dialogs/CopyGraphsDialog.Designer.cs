@@ -24,22 +24,22 @@ namespace RenreMex.Dialogs
         
         public List<RadioButton> GetRadioButtons()
         {
-            // Buttons are listed from finest to coarsest frequency, and each Tag holds the
+            // buttons are listed from finest to coarsest frequency, and each Tag holds the
             // button's index in this list, from 0 for timestep to 4 for annual. The Load handler
             // relies on this order.
-            var Buttons = new List<RadioButton> { radioButtonTimestep };
+            var buttons = new List<RadioButton> { radioButtonTimestep };
 
-            Buttons[0].Tag = 0;
-            Buttons.Add(radioButtonHourly);
-            Buttons[1].Tag = 1;
-            Buttons.Add(radioButtonDaily);
-            Buttons[2].Tag = 2;
-            Buttons.Add(radioButtonMonthly);
-            Buttons[3].Tag = 3;
-            Buttons.Add(radioButtonAnnual);
-            Buttons[4].Tag = 4;
+            buttons[0].Tag = 0;
+            buttons.Add(radioButtonHourly);
+            buttons[1].Tag = 1;
+            buttons.Add(radioButtonDaily);
+            buttons[2].Tag = 2;
+            buttons.Add(radioButtonMonthly);
+            buttons[3].Tag = 3;
+            buttons.Add(radioButtonAnnual);
+            buttons[4].Tag = 4;
 
-            return Buttons;
+            return buttons;
         }
         /// <summary> 
         /// Clean up any resources being used.

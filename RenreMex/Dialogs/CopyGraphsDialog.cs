@@ -11,12 +11,12 @@ namespace RenreMex.Dialogs
         {
             // Setting DialogResult closes a form shown with ShowDialog and returns this value to
             // the caller.
-            DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            DialogResult = DialogResult.Cancel;
         }
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            DialogResult = System.Windows.Forms.DialogResult.OK;
+            DialogResult = DialogResult.OK;
         }
 
         private void CopyGraphsDialog_Load(object sender, EventArgs e)
