@@ -593,7 +593,7 @@ namespace BelreTec
 			PossibleRFs = GetPossibleReportFrequencies();
 		}
 		/// <summary>
-		/// Performs extraction work for first ESO version encountered
+		/// Reads a version 1 DRB file
 		/// </summary>
 		private void ReadVersion1()
 		{
@@ -618,7 +618,7 @@ namespace BelreTec
 			ReadStringTable(_schedules);
 		}
 		/// <summary>
-		/// Performs Extraction work for second ESO version encountered
+		/// Reads a version 2 DRB file
 		/// </summary>
 		private void ReadVersion2()
 		{
